@@ -140,7 +140,7 @@ namespace Talvirel.Runtime.Serialization.Tests
         }
 
         [Fact]
-        public void XmlWritesAGenericRootTypeWithItsArgumentsAsExtraTypes()
+        public void XmlRoundTripsAGenericRootType()
         {
             var serializer = new Serializer<List<Item>, XmlFormatter>(CompressionAlgorithm.GZip);
             var items = new List<Item>(Sample.Create().Items);
