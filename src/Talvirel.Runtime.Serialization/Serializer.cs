@@ -106,7 +106,7 @@ namespace Talvirel.Runtime.Serialization
             if (stream == null)
                 throw new ArgumentNullException("stream");
 
-            TType type = default(TType);
+            TType instance = default(TType);
             try
             {
                 using (
@@ -114,9 +114,9 @@ namespace Talvirel.Runtime.Serialization
                         GetCompressionStream(stream, CompressionMode.Decompress))
                 using (Stream cryptoStream = GetCryptoStream(compressionStream, symmetricAlgorithm,
                                                              CryptoStreamMode.Read))
-                    type = (TType) Formatter.Deserialize(cryptoStream, new[] { typeof(TType) });
+                    instance = (TType) Formatter.Deserialize(cryptoStream, new[] { typeof(TType) });
 
-                var callback = type as ISerializerCallback;
+                var callback = instance as ISerializerCallback;
                 if(callback != null)
                     callback.Deserialized();
             }
@@ -125,7 +125,7 @@ namespace Talvirel.Runtime.Serialization
                 throw new SerializerException(ex.Message, ex);
             }
 
-            return type;
+            return instance;
         }
         
         #endregion
