@@ -16,7 +16,7 @@ namespace Talvirel.Runtime.Serialization.Formatter
                 throw new ArgumentNullException("instance");
 
             var serializer = new XmlSerializerFactory().CreateSerializer(instance.GetType(),
-                instance.GetType().IsGenericType ? instance.GetType().GetGenericArguments() : new Type[0]);
+                instance.GetType().IsGenericType ? instance.GetType().GetGenericArguments() : Type.EmptyTypes);
             serializer.Serialize(stream, instance);
         }
 
